@@ -31,14 +31,15 @@ public class MyController : MonoBehaviour {
 
 	public Transform transf;
 	public float Breath = 5;
-	/// <summary>
-	/// MaxBreath is never set in the shown code, so it stays 0 and breath recovery is cut off once
-	/// Breath reaches 0.
-	/// </summary>
 	float MaxBreath;
 	public float BreathStopped = 4;
 	float BreathStoppedT;
 	public AudioSource BreathSound;
+
+	void Start () {
+		rb = (Rigidbody) gameObject.GetComponent(typeof(Rigidbody));
+		MaxBreath = Breath;
+	}
 
 	public virtual bool GetGround() {
 		RaycastHit hit = new RaycastHit();
@@ -100,7 +101,6 @@ public class MyController : MonoBehaviour {
 			speed = Mathf.Min(1,speed);
 			speed *= walkStrength;
 			force*=speed;
-		 	// rb is never assigned in the shown code, so it must be set before movement runs.
 		 	rb.AddForce(force, ForceMode.Acceleration);
 		}
 		
