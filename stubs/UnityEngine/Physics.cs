@@ -103,14 +103,15 @@ public static class Physics {
 				rb.transform.position += rb.velocity * dt;
 			}
 		var boxes = Boxes();
-		foreach (var a in boxes.Where(a => !a.isTrigger && a.attachedRigidbody != null))
-			foreach (var s in boxes.Where(s => !s.isTrigger && s.attachedRigidbody == null)) PushOut(a, s);
+		var body = boxes.ToDictionary(c => c, c => c.attachedRigidbody);
+		var statics = boxes.Where(s => !s.isTrigger && body[s] == null).ToList();
+		foreach (var a in boxes.Where(a => !a.isTrigger && body[a] != null))
+			foreach (var s in statics) PushOut(a, s, body[a]);
 		var touching = new HashSet<(Collider, Collider)>();
 		for (int i = 0; i < boxes.Count; i++)
 			for (int j = i + 1; j < boxes.Count; j++) {
 				Collider a = boxes[i], b = boxes[j];
-				Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-				if (ra == rb || !Overlap(a, b, 0.01f)) continue;
+				if (body[a] == body[b] || !Overlap(a, b, 0.01f)) continue;
 				touching.Add((a, b));
 				if (contacts.Contains((a, b))) continue;
 				if (a.isTrigger || b.isTrigger) Tell(a, b, "OnTriggerEnter", b, a);
@@ -127,7 +128,7 @@ public static class Physics {
 	}
 
 	// Out along the shallowest axis; the body loses its velocity into the box.
-	static void PushOut(Collider a, Collider s) {
+	static void PushOut(Collider a, Collider s, Rigidbody rb) {
 		if (!Overlap(a, s, 0)) return;
 		int axis = 0;
 		float move = float.MaxValue;
@@ -136,7 +137,6 @@ public static class Physics {
 			if (up < Math.Abs(move)) { axis = i; move = up; }
 			if (down < Math.Abs(move)) { axis = i; move = -down; }
 		}
-		var rb = a.attachedRigidbody;
 		var shift = Vector3.zero;
 		shift[axis] = move;
 		rb.transform.position += shift;
