@@ -71,7 +71,7 @@ public static class Level {
 		var mask = Player.AddComponent<MaskControl>();
 		Blood = mask.bloodMask = new GameObject("BloodMask").AddComponent<GUITexture>();
 		Blood.color = new Color(1, 0, 0, 0);
-		mask.bloodFadeSpeed = 0.002f;
+		mask.bloodFadeSpeed = 0.1f;
 		mask.Music = Sound("Music", null);
 		PlayerHealth = Player.AddComponent<Health>();
 		PlayerHealth.isPlayer = true;

@@ -35,9 +35,8 @@ public class MaskControl : MonoBehaviour {
 		bloodMask.pixelInset = new Rect(-Screen.width/2,-Screen.height/2 , Screen.width , Screen.height);
 		if (bloodMask.color.a > 0) {
 			Color col = bloodMask.color;
-			// bloodFadeSpeed is subtracted per physics step in alpha units, so values above 1
-			// clear the overlay in one step.
-			col.a = bloodMask.color.a - bloodFadeSpeed;
+			// bloodFadeSpeed is in alpha per second.
+			col.a = bloodMask.color.a - bloodFadeSpeed*Time.fixedDeltaTime;
 			bloodMask.color = col;
 		}
 		if (bloodMask.color.a < 0) {

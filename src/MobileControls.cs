@@ -98,10 +98,11 @@ public class MobileControls : MonoBehaviour {
 		        		jsIn = Vector2.zero;
 		        		c.xPressed = 0;
 		        		c.zPressed = 0;
+		        		if (UseMouse) c.yPressed = 0;
 		        	}
 		        	else if (i<jsFinger) jsFinger --;
 		        }
-		   	if ((!UseMouse && (Input.GetTouch(i).phase == TouchPhase.Moved || Input.GetTouch(i).phase == TouchPhase.Stationary))||(UseMouse && Input.GetMouseButtonDown(0))){
+		   	if ((!UseMouse && (Input.GetTouch(i).phase == TouchPhase.Moved || Input.GetTouch(i).phase == TouchPhase.Stationary))||(UseMouse && Input.GetMouseButton(0))){
 		   		
 		   		if (js.Contains (pos) && jsFinger==-1){
 		   			jsFinger = i;
@@ -109,9 +110,8 @@ public class MobileControls : MonoBehaviour {
 		   		if (jsFinger==i || UseMouse){
 		   			if (!UseMouse) jsIn += Input.GetTouch(i).deltaPosition;
 		   			else {
-		   			// Vector2 is a struct and never null, so this line never runs; the first mouse
-		   			// delta is measured from zero.
-		   			if (oldMouse==null) oldMouse = Input.mousePosition;
+		   			// A press starts the drag where the pointer is.
+		   			if (Input.GetMouseButtonDown(0)) oldMouse = Input.mousePosition;
 		   			jsIn += new Vector2(Input.mousePosition.x - oldMouse.x ,Input.mousePosition.y - oldMouse.y);
 		   			oldMouse = Input.mousePosition;
 		   			}

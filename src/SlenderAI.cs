@@ -70,10 +70,11 @@ public void FixedUpdate () {
 				CreepyT = CreepySoundCoolDown; 
 				CreepySound.Play(); 
 			} 
-		} else if (CreepyT >= 0) CreepyT-=Time.fixedDeltaTime; 
+		} 
 		 
 	} 	
 	else Control.walkStrength = CurrentSpeed*.75f; 
+	if (CreepyT >= 0) CreepyT-=Time.fixedDeltaTime; 
 	
 	
 	// A stalled but moving creature presses jump to get over obstacles.

@@ -120,10 +120,11 @@ public class Jobs {
 		Assert.Equal(-1, control.yPressed);
 		Assert.Contains("[sound] Shot", Run("", "touch=875,125"));
 		Level.Player.GetComponent<MobileControls>().UseMouse = true;
-		Assert.Contains("[sound] Shot", Run("", "mouse=875,125 mouse0"));
-		Assert.Equal((1, 1), (control.xPressed, control.zPressed));
+		Assert.Contains("[sound] Shot", Run("", "mouse=875,125 mouse0", ""));
+		Run("mouse=750,60 mouse0", "mouse=750,90 mouse0");
+		Assert.Equal((0, 1, 1), (control.xPressed, control.yPressed, control.zPressed));
 		Run("");
-		Assert.Equal((0, 0), (control.xPressed, control.zPressed));
+		Assert.Equal((0, 0, 0), (control.xPressed, control.yPressed, control.zPressed));
 	}
 
 	[Fact]

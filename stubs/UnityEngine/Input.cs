@@ -74,6 +74,7 @@ public static class Input {
 	public static Touch GetTouch(int index) => touches[index];
 	public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0;
 	public static bool GetKey(KeyCode key) => held.Contains(key.ToString());
+	public static bool GetMouseButton(int button) => held.Contains("mouse" + button);
 	public static bool GetMouseButtonDown(int button) => held.Contains("mouse" + button) && !heldBefore.Contains("mouse" + button);
 	public static bool GetMouseButtonUp(int button) => !held.Contains("mouse" + button) && heldBefore.Contains("mouse" + button);
 }
