@@ -18,7 +18,7 @@ public class Ball : MonoBehaviour {
 	public virtual void OnCollisionEnter (Collision collisionInfo) {
 		if (collisionInfo.collider.tag == "Player"){
 			BallsCollector.Instance.Collect(Index);
-			SlenderMover.Instance.MoveToNeatestSpawn(transform.position);
+			SlenderMover.Instance.MoveToNearestSpawn(transform.position);
 			// Destroys the parent, so the ball must sit under a parent object.
 			Destroy(transform.parent.gameObject);
 		}

@@ -32,16 +32,16 @@ public void MoveSlender(Vector3 pos) {
 /// <summary>
 /// Activates the creature, then finds the spawn closest to pos.
 /// </summary>
-public void MoveToNeatestSpawn(Vector3 pos) { 
+public void MoveToNearestSpawn(Vector3 pos) { 
 	SlenderMan.gameObject.SetActive(true); 
 	float nearestDist = Vector3.Distance(SlenderSpawns[0].position, pos); 
 
 	int nearestNum = 0; 
 	for (int i=1; i<SlenderSpawns.Length; i++) { 
-		float distAdd = Vector3.Distance(SlenderSpawns[i].position, pos); 
-		if (distAdd<nearestDist) { 
+		float dist = Vector3.Distance(SlenderSpawns[i].position, pos); 
+		if (dist<nearestDist) { 
 			nearestNum = i; 
-			nearestDist = distAdd; 
+			nearestDist = dist; 
 		} 
 	} 
 	

@@ -220,10 +220,10 @@ public class Jobs {
 	[Fact]
 	public void TheCreatureMovesToTheSpawnNearestTheBallOnlyWhenThatIsNearer() {
 		CreatureAt = new Vector3(0, 0.5f, 100);
-		SlenderMover.Instance.MoveToNeatestSpawn(new Vector3(20, 0, 30));
+		SlenderMover.Instance.MoveToNearestSpawn(new Vector3(20, 0, 30));
 		Assert.Equal(new Vector3(30, 0.5f, 35), Level.Creature.transform.position);
 		CreatureAt = new Vector3(0, 0.5f, 2);
-		SlenderMover.Instance.MoveToNeatestSpawn(new Vector3(20, 0, 30));
+		SlenderMover.Instance.MoveToNearestSpawn(new Vector3(20, 0, 30));
 		Assert.Equal(new Vector3(0, 0.5f, 2), Level.Creature.transform.position);
 	}
 
