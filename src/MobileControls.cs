@@ -76,7 +76,7 @@ public class MobileControls : MonoBehaviour {
 		var buttonClicked = false;
 		if (Input.touchCount > 0 || UseMouse)
 		{
-			var touchC = new int();
+			int touchC;
 			if (UseMouse) touchC = 1; else touchC = Input.touchCount;
 		    for (var i = 0; i < touchC; i++) {
 		    	Vector2 pos = new Vector2();

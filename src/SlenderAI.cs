@@ -46,11 +46,7 @@ public void FixedUpdate () {
 	 
 	CurrentSpeed = MoveSpeed+3*BallsCollector.Instance.BallsNumber; 
 	 
-	float xPos = Target.position.x; 
-	float yPos = transf.position.y; 
-	float zPos = Target.position.z; 
-	 
-	Vector3 targetPos = new Vector3(xPos, yPos, zPos); 
+	Vector3 targetPos = new Vector3(Target.position.x, transf.position.y, Target.position.z); 
 	 
 	qt = Quaternion.LookRotation(targetPos - transf.position); 
 	transf.rotation = Quaternion.Slerp(transf.rotation, qt, Time.fixedDeltaTime*6); 

@@ -23,9 +23,8 @@ public class Stand : MonoBehaviour {
 		if (Physics.gravity != Vector3.zero) t = -Physics.gravity;
 		else t = target;
 		var a = Quaternion.FromToRotation(Vector3.up , t);
-		var b = transf.rotation;
 		// Slerp by fixedDeltaTime per step eases toward upright rather than snapping.
-		transf.rotation = Quaternion.Slerp(b , a,Time.fixedDeltaTime);
+		transf.rotation = Quaternion.Slerp(transf.rotation , a,Time.fixedDeltaTime);
 		}
 		// After Kill, rotation is unfrozen so the body can topple.
 		rb.freezeRotation = Active;

@@ -26,8 +26,7 @@ public class Weapon : MonoBehaviour {
 			
 			case 1 :
 				// Mode 1 cycles muzzles; with none registered this index throws.
-				Muzzle m2 = muzzles[queueI] as Muzzle;
-				m2.Fire();
+				muzzles[queueI].Fire();
 				queueI++;
 				if (queueI >= muzzles.Count) queueI = 0;
 				break;
@@ -38,8 +37,7 @@ public class Weapon : MonoBehaviour {
 		// The sound plays even when id names no muzzle.
 		audioS.PlayOneShot(audioS.clip ,  soundIn*0.85f);
 		if (id >= 0 && id < muzzles.Count){
-			Muzzle m = muzzles[id] as Muzzle;
-			m.Fire();
+			muzzles[id].Fire();
 		}
 	}
 
