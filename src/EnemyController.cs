@@ -75,8 +75,8 @@ public class EnemyController : MonoBehaviour {
 	/// </summary>
 	public virtual void Kill () {
 		Active=false;
-		MouseLook a= (MouseLook) gameObject.GetComponent(typeof(MouseLook));
-		if (a != null) a.enabled = false;
+		MouseLook look= (MouseLook) gameObject.GetComponent(typeof(MouseLook));
+		if (look != null) look.enabled = false;
 	}
 
 	void Update () {

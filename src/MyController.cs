@@ -74,8 +74,8 @@ public class MyController : MonoBehaviour {
 
 	public virtual void Kill () {
 		Active=false;
-		MouseLook a= (MouseLook) gameObject.GetComponent(typeof(MouseLook));
-		if (a != null) a.enabled = false;
+		MouseLook look= (MouseLook) gameObject.GetComponent(typeof(MouseLook));
+		if (look != null) look.enabled = false;
 	}
 
 	public virtual void Fire(int id){

@@ -15,8 +15,8 @@ public void Awake () {
 public void Start () { 
  
 	SlenderMan.gameObject.SetActive(false); 
-	int num = Random.Range(0, SlenderSpawns.Length); 
-	MoveSlender(SlenderSpawns[num].position); 
+	int spawnNum = Random.Range(0, SlenderSpawns.Length); 
+	MoveSlender(SlenderSpawns[spawnNum].position); 
 	 
  
 } 

@@ -19,12 +19,12 @@ public class Stand : MonoBehaviour {
 
 	void FixedUpdate () {
 		if (Active){
-		var t = Vector3.zero;
-		if (Physics.gravity != Vector3.zero) t = -Physics.gravity;
-		else t = target;
-		var a = Quaternion.FromToRotation(Vector3.up , t);
+		var up = Vector3.zero;
+		if (Physics.gravity != Vector3.zero) up = -Physics.gravity;
+		else up = target;
+		var upright = Quaternion.FromToRotation(Vector3.up , up);
 		// Slerp by fixedDeltaTime per step eases toward upright rather than snapping.
-		transf.rotation = Quaternion.Slerp(transf.rotation , a,Time.fixedDeltaTime);
+		transf.rotation = Quaternion.Slerp(transf.rotation , upright,Time.fixedDeltaTime);
 		}
 		// After Kill, rotation is unfrozen so the body can topple.
 		rb.freezeRotation = Active;
